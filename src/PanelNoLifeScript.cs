@@ -46,7 +46,7 @@ public class PanelNoLifeScript : MonoBehaviour
         }
         else
         {
-            priceButton.color = colorRed;
+            priceButton.color = Color.white;
         }
         mainGO.SetActive(true);
     }

@@ -191,6 +191,12 @@ public class PanelRezScript : MonoBehaviour
                 };
                 if (!LanguageScript.chinese) Firebase.Analytics.FirebaseAnalytics.LogEvent("emerald_rez", LaunchParameters);
             }
+            else
+            {
+                // The free revive is spent once; later revives cost gems.
+                freeRez = false;
+                PlayerPrefs.SetInt("freeRez", 0);
+            }
 
             if (tutoRez)
             {

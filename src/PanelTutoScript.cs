@@ -104,6 +104,7 @@ public class PanelTutoScript : MonoBehaviour {
         else if (currSteps == steps.well)
         {
             currSteps = steps.done;
+            PlayerPrefs.SetInt("tutoFinish", 1);
             myAnim.Play("moveTop", 0, 0);
         }
 
