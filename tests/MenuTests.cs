@@ -369,7 +369,7 @@ public class MenuTests
         Assert.All(panel.priceText, t => Assert.Equal(Color.white, t.color));
         panel.BuySmall();
         Assert.Equal((33, 3), (g.MyDiamond, g.MySleep));
-        Assert.Equal("3", level.boostValues[1].text);
+        Assert.Equal("3", level.boost.values[1].text);
         Assert.False(panel.mainGO.activeSelf);
 
         panel.Show(1);
@@ -757,7 +757,7 @@ public class MenuTests
         panel.Show(2);
         panel.LaunchVideo();
         Assert.Equal((1, 0, 0), (level.settings.MySpeed, level.settings.MyShield, level.settings.MySleep));
-        Assert.Equal("1", level.boostValues[2].text);
+        Assert.Equal("1", level.boost.values[2].text);
         Assert.False(panel.mainGO.activeSelf);
         Assert.Equal(3, Shown("rewarded"));
     }

@@ -82,7 +82,6 @@ class Level
     public PanelNoLifeScript noLife;
     public PanelGemsScript gems;
     public MissionsLevelScript missions;
-    public Text[] boostValues;
 
     public static Level Load(int level = 1, Action<Level> extra = null)
     {
@@ -103,7 +102,7 @@ class Level
         data.level = level;
         boost = Scene.Make<BoostScript>("Boost");
         boost.mainGO = Scene.Go("boostBar");
-        boost.values = boostValues = Scene.Many<Text>(3);
+        boost.values = Scene.Many<Text>(3);
         player = Scene.Make<PlayerController>("Voulpy");
         player.tag = "Player";
         player.gameObject.AddComponent<CharacterController>();
@@ -144,6 +143,4 @@ class Level
         rez.rewardedRez = Scene.Go("rewardedRez");
         player.panelRez = rez;
     }
-
-    public Collider playerCollider { get { return player.GetComponent<Collider>(); } }
 }

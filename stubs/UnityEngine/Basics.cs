@@ -52,7 +52,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
     }
 
     public static class AudioListener
@@ -90,8 +89,6 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) { values[key] = value; }
-
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
 
         public static void DeleteKey(string key) { values.Remove(key); }
 
