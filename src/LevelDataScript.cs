@@ -125,18 +125,15 @@ public class LevelDataScript : MonoBehaviour
     }
 
     /// <summary>
-    /// One life is spent; with lives left the run and the player restart, with none the no-life
-    /// popup opens.
+    /// One life is spent and the run and the player restart; with no lives left the no-life popup
+    /// opens over it.
     /// </summary>
     public void ValidDeath()
     {
         settings.MyLife -= 1;
-        if (settings.MyLife > 0)
-        {
-            ResetFromPause();
-            playerController.ResetFromPause();
-        }
-        else
+        ResetFromPause();
+        playerController.ResetFromPause();
+        if (settings.MyLife <= 0)
         {
             panelNoLife.Open();
         }

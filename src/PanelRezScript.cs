@@ -191,9 +191,10 @@ public class PanelRezScript : MonoBehaviour
                 };
                 if (!LanguageScript.chinese) Firebase.Analytics.FirebaseAnalytics.LogEvent("emerald_rez", LaunchParameters);
             }
-            else
+            else if (!rezAuto)
             {
-                // The free revive is spent once; later revives cost gems.
+                // The free revive is spent once, by a revive the player chooses; the automatic one
+                // before the tutorial ends leaves it.
                 freeRez = false;
                 PlayerPrefs.SetInt("freeRez", 0);
             }

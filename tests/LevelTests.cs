@@ -772,6 +772,11 @@ public class LevelTests
         Assert.False(l.player.dead);
         Assert.Equal(new Vector3(10, 0, 0), l.player.transform.position);
         Assert.Equal(5, l.settings.MyLife);
+
+        Die(l); // a second death with 0 gems: still free, and the free revive stays
+        Host.Step(2.1f);
+        Assert.False(l.player.dead || l.gems.mainGO.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("freeRez", 1));
     }
 
     // 28. No lives
@@ -799,6 +804,8 @@ public class LevelTests
         Assert.Equal(0, l.settings.MyDiamond);
         Assert.Equal(10, l.settings.MyLife);
         Assert.False(l.noLife.mainGO.activeSelf);
+        Assert.False(l.player.dead || l.data.TimerStart);
+        Assert.Equal(Vector3.zero, l.player.transform.position);
     }
 
     [Fact]
