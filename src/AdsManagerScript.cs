@@ -115,6 +115,7 @@ public class AdsManagerScript : MonoBehaviour
     {
         string adUnitId = tmp;
 
+        if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
 
         AdRequest request = new AdRequest.Builder().Build();

@@ -28,6 +28,7 @@ public class BenardVisibleScript : MonoBehaviour
     void OnBecameInvisible()
     {
         print("INVI");
+        StopCoroutine("LateVisible");
         myAnimator.Play("Disappearance");
         imageAnim.Play("hideChat");
     }

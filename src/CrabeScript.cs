@@ -165,15 +165,15 @@ public class CrabeScript : MonoBehaviour
 			animator.SetBool("die", true);
 			StartCoroutine(go_die());
 		}
-		else if (player.dead && curr_state != CrabeScript.state.idle)
+		else if (player && player.dead && curr_state != CrabeScript.state.idle)
 		{
 			animator.SetBool("attack", false);
 			move_particlesGO.SetActive(false);
 			curr_state = CrabeScript.state.idle;
 		}
-		// Red line when the player is above the stomp threshold, yellow otherwise; this still
-		// dereferences player, so it needs a player present.
-		if (debug)
+		// Red line when the player is above the stomp threshold, yellow otherwise; drawn only when a
+		// player is present.
+		if (debug && player)
 		{
 			if (CheckKill(player.GetComponent<CharacterController>()))
 			{

@@ -25,8 +25,8 @@ public class PanelBoostScript : MonoBehaviour {
         myAnimator = mainGO.GetComponent<Animator>();
         settings = GameObject.Find("GameSettings").GetComponent<GameSettingsScript>();
         boostScript = GameObject.Find("Boost").GetComponent<BoostScript>();
-        // AdsManager may be absent from the scene, leaving adsManager null; Show and LaunchVideo
-        // still call into it unguarded.
+        // AdsManager may be absent from the scene, leaving adsManager null; CheckVideo then keeps
+        // the loading state shown, so the watch button that calls LaunchVideo never appears.
         if(GameObject.Find("AdsManager")) adsManager = GameObject.Find("AdsManager").GetComponent<AdsManagerScript>();
     }
     // Start is called before the first frame update
@@ -131,7 +131,7 @@ public class PanelBoostScript : MonoBehaviour {
     /// </summary>
     public void CheckVideo(){
         print("yatta check video");
-        if(adsManager.IsRewardedReady()){
+        if(adsManager && adsManager.IsRewardedReady()){
             print("yatta ready");
             loadGO.SetActive(false);
             unlockGO.SetActive(true);

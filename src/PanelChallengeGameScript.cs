@@ -32,8 +32,8 @@ public class PanelChallengeGameScript : MonoBehaviour {
         }
     }
     public void Show(){
-        myAnimator.Play("popUpPanelUpgrade",0,0f);
         mainGO.SetActive(true);
+        myAnimator.Play("popUpPanelUpgrade",0,0f);
     }
     public void Close(){
         mainGO.SetActive(false);

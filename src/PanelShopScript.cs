@@ -163,7 +163,7 @@ public class PanelShopScript : MonoBehaviour
                 Firebase.Analytics.Parameter[] LaunchParameters2 = {
                     new Firebase.Analytics.Parameter("from", "gold")
                 };
-                if (!LanguageScript.chinese) Firebase.Analytics.FirebaseAnalytics.LogEvent("emerald_gold_medium", LaunchParameters2);
+                if (!LanguageScript.chinese) Firebase.Analytics.FirebaseAnalytics.LogEvent("emerald_gold_high", LaunchParameters2);
             }
             else
             {

@@ -70,6 +70,7 @@ public class SleepScript : MonoBehaviour
 
     public void EnableEnemy()
     {
+        CancelInvoke();
         for (int i = 0; i < allRend.Length; i++)
         {
             allRend[i].material.shader = myShader;

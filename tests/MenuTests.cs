@@ -358,8 +358,7 @@ public class MenuTests
         var level = Level.Load(1, l =>
         {
             PlayerPrefs.SetInt("diamond", 40);
-            ads = Scene.Make<AdsManagerScript>("AdsManager");
-            panel = BoostPanel(l);
+            panel = BoostPanel(l); // no ads manager: the video stays loading
         });
         Host.Step(0.1f);
         g = level.settings;
@@ -367,6 +366,7 @@ public class MenuTests
         panel.Show(1);
         Assert.Equal("Sleep", panel.title.text);
         Assert.All(panel.priceText, t => Assert.Equal(Color.white, t.color));
+        Assert.True(panel.loadGO.activeSelf && !panel.unlockGO.activeSelf);
         panel.BuySmall();
         Assert.Equal((33, 3), (g.MyDiamond, g.MySleep));
         Assert.Equal("3", level.boost.values[1].text);

@@ -34,5 +34,11 @@ namespace GoogleMobileAds.Api
             Host.Log.Add("Ad shown interstitial " + unitId);
             loaded = false;
         }
+
+        /// <summary>Releases the ad; it can no longer be shown.</summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 }
