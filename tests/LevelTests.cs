@@ -131,7 +131,7 @@ public class LevelTests
         return texts.Select(t => t.text).ToArray();
     }
 
-    // 16. Crab
+    // Crab
 
     [Fact]
     public void CrabChasesAPlayerInReachAndAStompFromAboveKillsIt()
@@ -229,7 +229,7 @@ public class LevelTests
         Assert.True(l.player.dead);
     }
 
-    // 17. Barrel
+    // Barrel
 
     [Fact]
     public void BarrelBreaksOnceAndPaysOneOrFiveGold()
@@ -255,7 +255,7 @@ public class LevelTests
         Assert.NotNull(GameObject.Find("GoldFive (Clone)"));
     }
 
-    // 18. Star
+    // Star
 
     [Fact]
     public void StarTouchedByThePlayerIsStoredAndHiddenTwoSecondsLater()
@@ -283,7 +283,7 @@ public class LevelTests
         Assert.False(star.gameObject.activeSelf);
     }
 
-    // 19. TNT
+    // TNT
 
     [Fact]
     public void TntPickupGivesThreeChargesAndTheThirdUseRemovesIt()
@@ -332,7 +332,7 @@ public class LevelTests
         Assert.True(boxOut.gameObject.activeSelf);
     }
 
-    // 20. Traps
+    // Traps
 
     [Fact]
     public void HammerSwingsAndItsHitKillsThePlayer()
@@ -420,7 +420,7 @@ public class LevelTests
         Assert.True(l.player.dead);
     }
 
-    // 21. Speed pad
+    // Speed pad
 
     [Fact]
     public void SpeedPadBoostsThePlayerOnce()
@@ -445,7 +445,7 @@ public class LevelTests
         Assert.Equal(10f, l.player.currSpeed);
     }
 
-    // 22. Platform
+    // Platform
 
     [Fact]
     public void PlatformMovesToItsNextBaseOnEachTouchAndARunResetRewindsIt()
@@ -486,7 +486,7 @@ public class LevelTests
         Assert.Equal(StopPlatformScript.state.base1, platform.currState);
     }
 
-    // 23. Level event
+    // Level event
 
     [Fact]
     public void LevelEventShowsItsRewardDelaiSecondsAfterTheRequiredActions()
@@ -517,7 +517,7 @@ public class LevelTests
         Assert.Contains("PlayClipAtPoint portalSound", Host.Log);
     }
 
-    // 24. Sleep
+    // Sleep
 
     static Animator Delayed(string name, out SleepScript sleep)
     {
@@ -562,7 +562,7 @@ public class LevelTests
         Assert.False(sleep.sleep || sleep.particlesSleep.isPlaying);
     }
 
-    // 25. Shield
+    // Shield
 
     [Fact]
     public void ShieldTakesOneHitForThePlayer()
@@ -579,7 +579,7 @@ public class LevelTests
         Assert.True(l.player.dead);
     }
 
-    // 26. Pause
+    // Pause
 
     [Fact]
     public void PauseFreezesTimeListsMissionsAndMedalTimesAndCloseResumes()
@@ -685,7 +685,7 @@ public class LevelTests
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // 27. Revive
+    // Revive
 
     [Fact]
     public void DeathOpensTheReviveAndTheFreeReviveRespawnsAtTheNearestPoint()
@@ -779,7 +779,7 @@ public class LevelTests
         Assert.Equal(1, PlayerPrefs.GetInt("freeRez", 1));
     }
 
-    // 28. No lives
+    // No lives
 
     [Fact]
     public void LastLifeSpentOpensNoLivesAndBuyLifeTradesTwelveGemsForTenLives()
@@ -833,7 +833,7 @@ public class LevelTests
         Assert.True(data == null);
     }
 
-    // 29. Tutorials
+    // Tutorials
 
     [Fact]
     public void TutorialStepsFollowTheJoystickAndTheJump()
@@ -941,7 +941,7 @@ public class LevelTests
         Assert.False(bonus.panels[1].activeSelf || bonus.panels[2].activeSelf);
     }
 
-    // 30. Joystick
+    // Joystick
 
     [Fact]
     public void JoystickBaseFollowsAFarThumbAndComesBack()
@@ -978,7 +978,7 @@ public class LevelTests
         Assert.True(show.joystick.enabled && show.thumb.enabled);
     }
 
-    // 31. Decor
+    // Decor
 
     static Animator Bush(string name, bool strong)
     {

@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1-14 of jobs.md: the menu and the shop.</summary>
+/// <summary>The menu and the shop.</summary>
 public class MenuTests
 {
     // The scene's objects; a reload (SceneManager.LoadScene(0)) runs the build again and rebinds them.
@@ -68,7 +68,7 @@ public class MenuTests
 
     static int Logged(string prefix) { return Host.Log.Count(l => l.StartsWith(prefix)); }
 
-    // 1. Settings
+    // Settings
 
     void LoadSettings(Action prefs = null)
     {
@@ -148,7 +148,7 @@ public class MenuTests
         Assert.Equal(0, Pref("mute"));
     }
 
-    // 2. Totals on screen
+    // Totals on screen
 
     [Fact]
     public void TotalsFollowEveryChangeAndTheTargetShowsTheValidIcon()
@@ -186,7 +186,7 @@ public class MenuTests
         Assert.True(shown[4].validIcon.enabled);
     }
 
-    // 3. Gold for gems
+    // Gold for gems
 
     void LoadShop(Action prefs = null)
     {
@@ -237,7 +237,7 @@ public class MenuTests
         Assert.True(Stored("promoStart") > DateTime.Now);
     }
 
-    // 4. Daily cards
+    // Daily cards
 
     static OneCardScript Card(OneCardScript.id id)
     {
@@ -341,7 +341,7 @@ public class MenuTests
         Assert.False(needGold.mainGO.activeSelf);
     }
 
-    // 5. Boost packs
+    // Boost packs
 
     static PanelBoostScript BoostPanel(Level l)
     {
@@ -384,7 +384,7 @@ public class MenuTests
         Assert.False(panel.mainGO.activeSelf);
     }
 
-    // 6. Daily gift
+    // Daily gift
 
     void LoadGift(int lastDay, DateTime? due)
     {
@@ -438,7 +438,7 @@ public class MenuTests
         Assert.Equal(1, Pref("LastDayGift"));
     }
 
-    // 7. Reward card
+    // Reward card
 
     void LoadReward(Action prefs)
     {
@@ -498,7 +498,7 @@ public class MenuTests
         Assert.Equal(reward.color[7], reward.arrowProgress.color);
     }
 
-    // 8. Bonus levels
+    // Bonus levels
 
     void LoadBonus()
     {
@@ -546,7 +546,7 @@ public class MenuTests
         Assert.Equal(slider.color[2], slider.progressImg.color);
     }
 
-    // 9. World-menu stars
+    // World-menu stars
 
     [Fact]
     public void StarFillsForAValidatedMissionOfItsWorldLevel()
@@ -570,7 +570,7 @@ public class MenuTests
         Assert.Equal(new[] { null, "stars", null }, stars.Select(s => s.GetComponent<Image>().sprite?.name));
     }
 
-    // 10. Popups
+    // Popups
 
     void LoadPopups()
     {
@@ -627,7 +627,7 @@ public class MenuTests
         Assert.Equal("Quit", Host.Log.Last());
     }
 
-    // 11. Play Games
+    // Play Games
 
     void LoadGames(Action prefs = null)
     {
@@ -688,7 +688,7 @@ public class MenuTests
         Assert.Equal(0, Pref("CancelGooglePlay"));
     }
 
-    // 12. Ads
+    // Ads
 
     static int Shown(string kind) { return Logged("Ad shown " + kind); }
 
@@ -762,7 +762,7 @@ public class MenuTests
         Assert.Equal(3, Shown("rewarded"));
     }
 
-    // 13. Partner check
+    // Partner check
 
     [Fact]
     public void PartnerCheckAsksThePlugInAndStoresIsDaldador()
@@ -792,7 +792,7 @@ public class MenuTests
         Assert.Equal(calls, Logged("AndroidCall"));
     }
 
-    // 14. Sounds
+    // Sounds
 
     void LoadSounds(int soundEffect)
     {
