@@ -54,7 +54,7 @@ public class CrabeScript : MonoBehaviour
 
 	public float damping = 6f;
 
-	public CrabeScript.state curr_state;
+	public state curr_state;
 
 	public GameObject goldCanvas;
 
@@ -103,7 +103,7 @@ public class CrabeScript : MonoBehaviour
 
 	private void Awake()
 	{
-		my_collider = base.GetComponent<BoxCollider>();
+		my_collider = GetComponent<BoxCollider>();
 
 		// Without the "Voulpy" object there is no player to chase, so the enemy switches to debug
 		// mode and FixedUpdate skips all movement.
@@ -117,16 +117,16 @@ public class CrabeScript : MonoBehaviour
 			debug = true;
 		}
 
-		myCollider = base.GetComponent<Collider>();
-		myRigidbody = base.GetComponent<Rigidbody>();
-		myTransform = base.GetComponent<Transform>();
+		myCollider = GetComponent<Collider>();
+		myRigidbody = GetComponent<Rigidbody>();
+		myTransform = GetComponent<Transform>();
 
 		if (GameObject.Find("LevelData"))
 		{
 			levelData = GameObject.Find("LevelData").GetComponent<LevelDataScript>();
 		}
 
-		rb = base.GetComponent<Rigidbody>();
+		rb = GetComponent<Rigidbody>();
 
 		if (GameObject.Find("Missions"))
 		{
@@ -158,18 +158,18 @@ public class CrabeScript : MonoBehaviour
 		{
 			return;
 		}
-		if (curr_state == CrabeScript.state.die)
+		if (curr_state == state.die)
 		{
 			move_particlesGO.SetActive(false);
 			die = true;
 			animator.SetBool("die", true);
 			StartCoroutine(go_die());
 		}
-		else if (player && player.dead && curr_state != CrabeScript.state.idle)
+		else if (player && player.dead && curr_state != state.idle)
 		{
 			animator.SetBool("attack", false);
 			move_particlesGO.SetActive(false);
-			curr_state = CrabeScript.state.idle;
+			curr_state = state.idle;
 		}
 		// Red line when the player is above the stomp threshold, yellow otherwise; drawn only when a
 		// player is present.
@@ -177,11 +177,11 @@ public class CrabeScript : MonoBehaviour
 		{
 			if (CheckKill(player.GetComponent<CharacterController>()))
 			{
-				Debug.DrawLine(base.transform.position, player.transform.position, Color.red);
+				Debug.DrawLine(transform.position, player.transform.position, Color.red);
 			}
 			else
 			{
-				Debug.DrawLine(base.transform.position, player.transform.position, Color.yellow);
+				Debug.DrawLine(transform.position, player.transform.position, Color.yellow);
 			}
 		}
 	}
@@ -195,7 +195,7 @@ public class CrabeScript : MonoBehaviour
 		rend.material.shader = shaderGrey;
 		sleep_particles.Play();
 		disabled = true;
-		base.enabled = false;
+		enabled = false;
 	}
 
 	public void EnableEnemy()
@@ -203,7 +203,7 @@ public class CrabeScript : MonoBehaviour
 		disabled = false;
 		rend.material.shader = normalShader;
 		sleep_particles.Stop();
-		base.enabled = true;
+		enabled = true;
 	}
 
 	private void FixedUpdate()
@@ -212,7 +212,7 @@ public class CrabeScript : MonoBehaviour
 		{
 			return;
 		}
-		if (curr_state == CrabeScript.state.die)
+		if (curr_state == state.die)
 		{
 			return;
 		}
@@ -221,12 +221,12 @@ public class CrabeScript : MonoBehaviour
 			distancePlayer = playerTransform.position - myTransform.position;
 			// Once attacking, the chase continues beyond detection range until
 			// distance_stop_follow is exceeded.
-			if (distancePlayer.magnitude < distance_detection || curr_state == CrabeScript.state.attack)
+			if (distancePlayer.magnitude < distance_detection || curr_state == state.attack)
 			{
 				move_particlesGO.SetActive(true);
-				if (curr_state != CrabeScript.state.attack)
+				if (curr_state != state.attack)
 				{
-					curr_state = CrabeScript.state.attack;
+					curr_state = state.attack;
 					surprised = true;
 					surpriseSounds.Play();
 					// For 0.25 s after spotting the player the enemy turns neither way nor moves,
@@ -240,11 +240,11 @@ public class CrabeScript : MonoBehaviour
 				{
 					// Moves along the current facing, not straight at the player; the Slerp below
 					// gradually turns that facing toward the target.
-					rb.MovePosition(base.transform.position + base.transform.forward * speed * Time.deltaTime);
+					rb.MovePosition(transform.position + transform.forward * speed * Time.deltaTime);
 					if (distance_stop_follow < distancePlayer.magnitude)
 					{
 						move_particlesGO.SetActive(false);
-						curr_state = CrabeScript.state.idle;
+						curr_state = state.idle;
 						animator.SetBool("attack", false);
 					}
 					Quaternion b = Quaternion.LookRotation(target - myTransform.position);
@@ -266,8 +266,8 @@ public class CrabeScript : MonoBehaviour
 	private IEnumerator go_die()
 	{
 		yield return new WaitForSeconds(0.3f);
-		UnityEngine.Object.Instantiate(die_particles, myTransform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity);
-		UnityEngine.Object.Instantiate(goldCanvas, myTransform.position + new Vector3(0.5f, 0.5f, 0f), Quaternion.identity);
+		Instantiate(die_particles, myTransform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity);
+		Instantiate(goldCanvas, myTransform.position + new Vector3(0.5f, 0.5f, 0f), Quaternion.identity);
 		levelData.lootGold(1, false);
 		yield return new WaitForSeconds(0.5f);
 		gameObject.SetActive(false);
@@ -275,17 +275,17 @@ public class CrabeScript : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (!base.enabled)
+		if (!enabled)
 		{
 			return;
 		}
-		if (curr_state == CrabeScript.state.die)
+		if (curr_state == state.die)
 		{
 			return;
 		}
 		// A player touch is a stomp if they are high enough above the enemy, otherwise it damages
 		// the player when CheckHit allows.
-		if (other.gameObject.tag == "Player" && curr_state != CrabeScript.state.die)
+		if (other.gameObject.tag == "Player" && curr_state != state.die)
 		{
 			if (CheckKill(other))
 			{
@@ -300,12 +300,12 @@ public class CrabeScript : MonoBehaviour
 			}
 			else if (player.CheckHit())
 			{
-				player.hit(false, base.transform.name);
+				player.hit(false, transform.name);
 				animator.SetBool("attack", false);
 				// After hitting the player, nearby enemies celebrate 0.3 s later.
 				Invoke("LetsDance", 0.3f);
 				animator.CrossFade("Attack", 0.3f);
-				curr_state = CrabeScript.state.idle;
+				curr_state = state.idle;
 				move_particlesGO.SetActive(false);
 			}
 		}
@@ -355,7 +355,7 @@ public class CrabeScript : MonoBehaviour
 	/// </summary>
 	private bool CheckDirection()
 	{
-		Vector3 to = playerTransform.position - base.transform.position;
+		Vector3 to = playerTransform.position - transform.position;
 		Vector3 from = myTransform.TransformDirection(Vector3.forward);
 		if (Vector3.Dot(from, to.normalized) > 0.9f)
 		{
@@ -382,7 +382,7 @@ public class CrabeScript : MonoBehaviour
 			eventLevel.ActionEvent();
 		}
 		clipDie[UnityEngine.Random.Range(0, clipDie.Length)].Play();
-		curr_state = CrabeScript.state.die;
+		curr_state = state.die;
 		if (!boss)
 		{
 			// Only kills made while the player's activeGrounder is set count toward the TNT
@@ -416,16 +416,16 @@ public class CrabeScript : MonoBehaviour
 		{
 			eventLevel.ActionEvent();
 		}
-		if (curr_state == CrabeScript.state.die)
+		if (curr_state == state.die)
 		{
 			return;
 		}
 		if (boss)
 		{
-			HitBoss(base.transform);
+			HitBoss(transform);
 			return;
 		}
-		curr_state = CrabeScript.state.die;
+		curr_state = state.die;
 		if (!boss)
 		{
 			levelData.MonsterDead();
@@ -452,10 +452,10 @@ public class CrabeScript : MonoBehaviour
 		}
 		if (boss)
 		{
-			HitBoss(base.transform);
+			HitBoss(transform);
 			return;
 		}
-		curr_state = CrabeScript.state.die;
+		curr_state = state.die;
 		levelData.MonsterDeadElement();
 		magnet.SetActive(false);
 		myCollider.enabled = false;

@@ -42,11 +42,11 @@ public class EventLevelScript : MonoBehaviour
 	public void ReactionEvent()
 	{
 		AudioSource.PlayClipAtPoint(clipPortal, Camera.main.transform.position, 0.5f);
-		if ((bool)rewards)
+		if (rewards)
 		{
 			rewards.SetActive(true);
 		}
-		if ((bool)myAnim)
+		if (myAnim)
 		{
 			myAnim.Play(playAnim);
 		}

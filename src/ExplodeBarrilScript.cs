@@ -51,7 +51,7 @@ public class ExplodeBarrilScript : MonoBehaviour
 		{
 			onlyOnce = true;
 			barrilExplode.Play();
-			UnityEngine.Object.Instantiate(explodeParticles, base.transform.position + new Vector3(0f, 0.7f, 0f), Quaternion.identity);
+			Instantiate(explodeParticles, transform.position + new Vector3(0f, 0.7f, 0f), Quaternion.identity);
 			anim.Play("BarrilDie");
 			if (reward)
 			{
@@ -66,14 +66,14 @@ public class ExplodeBarrilScript : MonoBehaviour
 		int num = Random.Range(0, 100);
 		if (num > 20)
 		{
-			UnityEngine.Object.Instantiate(goldCanvas, base.transform.position + new Vector3(0f, 0.3f, 0f), Quaternion.identity);
+			Instantiate(goldCanvas, transform.position + new Vector3(0f, 0.3f, 0f), Quaternion.identity);
 			gold.Play();
 			levelData.BoxExplode();
 			levelData.lootGold(1, false);
 		}
 		else
 		{
-			UnityEngine.Object.Instantiate(goldCanvasFive, base.transform.position + new Vector3(0f, 0.3f, 0f), Quaternion.identity);
+			Instantiate(goldCanvasFive, transform.position + new Vector3(0f, 0.3f, 0f), Quaternion.identity);
 			gold.Play();
 			levelData.BoxExplode();
 			levelData.lootGold(5, false);

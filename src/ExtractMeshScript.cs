@@ -19,7 +19,7 @@ public class ExtractMeshScript : MonoBehaviour
 
 	public void ExtractMesh()
 	{
-		allItem = base.transform.GetComponentsInChildren<MeshRenderer>();
+		allItem = transform.GetComponentsInChildren<MeshRenderer>();
 		for (int i = 0; i < allItem.Length; i++)
 		{
 			allItem[i].transform.parent = target.transform;

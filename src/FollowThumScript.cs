@@ -25,7 +25,7 @@ public class FollowThumScript : MonoBehaviour
 	private void Awake()
 	{
 		// Reach is scaled to screen width, e.g. 1080 px gives about 236 px.
-		maxValue = (float)Screen.width / 4.57f;
+		maxValue = Screen.width / 4.57f;
 	}
 
 	private void Start()
@@ -39,7 +39,7 @@ public class FollowThumScript : MonoBehaviour
 		{
 			// animationTime grows every frame, so the Lerp step speeds up until the fake joystick
 			// snaps home.
-			animationTime += Time.deltaTime * 1f;
+			animationTime += Time.deltaTime;
 			fakeJoystick.position = Vector3.Lerp(fakeJoystick.position, savPosFake, animationTime);
 			if ((fakeJoystick.position - savPosFake).magnitude < 0.1f)
 			{

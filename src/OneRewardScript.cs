@@ -243,7 +243,7 @@ public class OneRewardScript : MonoBehaviour {
 
         while (startBonus<endBonus)
         {
-            animationTime += Time.deltaTime * 1f;
+            animationTime += Time.deltaTime;
             sav = (int)startBonus;
 
             // Lerp is eased by the growing animationTime; the truncated result can stall, so the
@@ -360,7 +360,7 @@ public class OneRewardScript : MonoBehaviour {
 
         while (startResource < endResource)
         {
-            animationTime += Time.deltaTime * 1f;
+            animationTime += Time.deltaTime;
 
             sav = (int)startResource;
 

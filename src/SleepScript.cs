@@ -16,7 +16,7 @@ public class SleepScript : MonoBehaviour
     public Renderer[] allRend;
     public bool sleep;
     public Animator myAnim;
-    public SleepScript.type currShader = SleepScript.type.normal;
+    public type currShader = type.normal;
     private Shader myShader;
 
     private void Awake()

@@ -23,7 +23,7 @@ public class SliderBonusScript : MonoBehaviour
     private int startBonus;
     public Slider mySlider;
     private GameSettingsScript settings;
-    public SliderBonusScript.bonus currBonus;
+    public bonus currBonus;
 
     private void Awake()
     {

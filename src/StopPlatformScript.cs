@@ -18,14 +18,14 @@ public class StopPlatformScript : MonoBehaviour
     public LevelDataScript levelData;
     public string nameFirstAnim;
 
-    public StopPlatformScript.state currState;
+    public state currState;
 
     public bool ready = true;
 
     // Use this for initialization
     private void Start()
     {
-        currState = StopPlatformScript.state.start;
+        currState = state.start;
         // Each level reset rewinds the platform after 1 s.
         levelData.myMultiDelegate += ResetAnim;
     }
@@ -75,28 +75,28 @@ public class StopPlatformScript : MonoBehaviour
         {
             return;
         }
-        print(string.Empty + other.gameObject.tag);
+        print(other.gameObject.tag);
         if (other.gameObject.tag == "Player")
         {
             // Blocks further touches until ready is set again.
             ready = false;
-            if (currState == StopPlatformScript.state.start)
+            if (currState == state.start)
             {
                 currState = state.base1;
                 platformAnim.enabled = true;
                 platformAnim.CrossFade("firstBase7", 0.2f);
             }
-            else if (currState == StopPlatformScript.state.base1)
+            else if (currState == state.base1)
             {
                 currState = state.base2;
                 platformAnim.CrossFade("secondBase7", 0.2f);
             }
-            else if (currState == StopPlatformScript.state.base2)
+            else if (currState == state.base2)
             {
                 currState = state.base3;
                 platformAnim.CrossFade("thirdBase7", 0.2f);
             }
-            else if (currState == StopPlatformScript.state.base3)
+            else if (currState == state.base3)
             {
                 // In finish no branch matches, so touches only clear ready.
                 currState = state.finish;
