@@ -111,10 +111,8 @@ public class AdsManagerScript : MonoBehaviour
         }
     }
 
-    private void RequestInterstitial(string tmp)
+    private void RequestInterstitial(string adUnitId)
     {
-        string adUnitId = tmp;
-
         if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
 
@@ -191,7 +189,7 @@ public class AdsManagerScript : MonoBehaviour
 
     
 
-    public void ShowRewardedUnlock(UnlockLevelScript tmp)
+    public void ShowRewardedUnlock(UnlockLevelScript unlock)
     {
         if (rewardBasedVideo == null)
             return;
@@ -202,7 +200,7 @@ public class AdsManagerScript : MonoBehaviour
         // field keeps its old value.
         if (rewardBasedVideo.IsLoaded())
         {
-            unlockLevel = tmp;
+            unlockLevel = unlock;
             rewardBasedVideo.Show();
             // Cleared so a second tap cannot show the same video before the new request replaces
             // it.
@@ -212,7 +210,7 @@ public class AdsManagerScript : MonoBehaviour
 
     }
 
-    public void ShowRez(PanelRezScript tmp)
+    public void ShowRez(PanelRezScript rez)
     {
         if (rewardBasedVideo == null)
             return;
@@ -221,14 +219,14 @@ public class AdsManagerScript : MonoBehaviour
 
         if (rewardBasedVideo.IsLoaded())
         {
-            panelRez = tmp;
+            panelRez = rez;
             rewardBasedVideo.Show();
             rewardBasedVideo = null;
             RequestRewardBasedVideo();
         }
     }
 
-    public void ShowBoost(PanelBoostScript tmp)
+    public void ShowBoost(PanelBoostScript boost)
     {
         if (rewardBasedVideo == null)
             return;
@@ -237,7 +235,7 @@ public class AdsManagerScript : MonoBehaviour
 
         if (rewardBasedVideo.IsLoaded())
         {
-            panelBoost = tmp;
+            panelBoost = boost;
             rewardBasedVideo.Show();
             rewardBasedVideo = null;
             RequestRewardBasedVideo();

@@ -144,7 +144,7 @@ public class CrabeScript : MonoBehaviour
 	{
 	}
 
-	private bool CheckJe()
+	private bool CheckPlayerAbove()
 	{
 		// True when the player stands higher than a fifth of the collider height above this
 		// enemy's pivot.
@@ -247,8 +247,8 @@ public class CrabeScript : MonoBehaviour
 						curr_state = state.idle;
 						animator.SetBool("attack", false);
 					}
-					Quaternion b = Quaternion.LookRotation(target - myTransform.position);
-					myTransform.rotation = Quaternion.Slerp(myTransform.rotation, b, Time.deltaTime * damping);
+					Quaternion targetRotation = Quaternion.LookRotation(target - myTransform.position);
+					myTransform.rotation = Quaternion.Slerp(myTransform.rotation, targetRotation, Time.deltaTime * damping);
 				}
 			}
 		}
@@ -320,10 +320,10 @@ public class CrabeScript : MonoBehaviour
 	{
 		// Layer mask 32768 is layer 15 only; every collider found within 20 units must accept
 		// PartyAllNight via SendMessage or an error is logged.
-		Collider[] array = Physics.OverlapSphere(myTransform.position, 20f, 32768);
-		for (int i = 0; i < array.Length; i++)
+		Collider[] hitColliders = Physics.OverlapSphere(myTransform.position, 20f, 32768);
+		for (int i = 0; i < hitColliders.Length; i++)
 		{
-			array[i].SendMessage("PartyAllNight");
+			hitColliders[i].SendMessage("PartyAllNight");
 		}
 	}
 

@@ -61,10 +61,10 @@ public class DailyGiftScript : MonoBehaviour
 		PlayerPrefs.DeleteKey("timeReward");
 		// Sets the next gift for the coming local midnight: at 14:30:20 this adds 9 h, 29 min and
 		// 40 s.
-		int num = 24 - DateTime.Now.Hour - 1;
-		int num2 = 60 - DateTime.Now.Minute - 1;
-		int num3 = 60 - DateTime.Now.Second;
-		timeReward = ReadTimestamp("timeReward", UnbiasedTime.Instance.Now().AddHours(num).AddMinutes(num2).AddSeconds(num3));
+		int hours = 24 - DateTime.Now.Hour - 1;
+		int minutes = 60 - DateTime.Now.Minute - 1;
+		int seconds = 60 - DateTime.Now.Second;
+		timeReward = ReadTimestamp("timeReward", UnbiasedTime.Instance.Now().AddHours(hours).AddMinutes(minutes).AddSeconds(seconds));
 		WriteTimestamp("timeReward", timeReward);
 	}
 
@@ -177,12 +177,12 @@ public class DailyGiftScript : MonoBehaviour
 	private DateTime ReadTimestamp(string key, DateTime defaultValue)
 	{
 		// Stored as the text of DateTime.ToBinary; "0" or a missing key means no timestamp.
-		long num = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
-		if (num == 0L)
+		long binary = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
+		if (binary == 0)
 		{
 			return defaultValue;
 		}
-		return DateTime.FromBinary(num);
+		return DateTime.FromBinary(binary);
 	}
 
 	private void WriteTimestamp(string key, DateTime time)

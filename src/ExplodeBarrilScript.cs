@@ -63,8 +63,7 @@ public class ExplodeBarrilScript : MonoBehaviour
 	public void LateReward()
 	{
 		// Range 0..99: values 21 to 99 (79%) give 1 gold, 0 to 20 (21%) give 5.
-		int num = Random.Range(0, 100);
-		if (num > 20)
+		if (Random.Range(0, 100) > 20)
 		{
 			Instantiate(goldCanvas, transform.position + new Vector3(0f, 0.3f, 0f), Quaternion.identity);
 			gold.Play();

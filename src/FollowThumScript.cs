@@ -50,10 +50,10 @@ public class FollowThumScript : MonoBehaviour
 
 	public void NewPos(Vector2 posThum)
 	{
-		float tmp = (rectThumb.position - rectBack.position).magnitude;
+		float distance = (rectThumb.position - rectBack.position).magnitude;
 		smoothFake = false;
 		// The base follows only once the thumb is at least 60% of maxValue away from it.
-		if (normalizedMe(tmp) >= 0.6f)
+		if (normalizedMe(distance) >= 0.6f)
 		{
 			// The thumb position is restored after moving the base, keeping the thumb under the
 			// finger.
@@ -71,8 +71,8 @@ public class FollowThumScript : MonoBehaviour
 		fakeJoystick.position = rectBack.position;
 	}
 
-	private float normalizedMe(float tmp)
+	private float normalizedMe(float distance)
 	{
-		return tmp / maxValue;
+		return distance / maxValue;
 	}
 }

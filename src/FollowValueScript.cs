@@ -55,36 +55,36 @@ public class FollowValueScript : MonoBehaviour
 
 	public void ChangeText()
 	{
-		int num = 0;
+		int value = 0;
 		if (myType == type.gold)
 		{
-			num = settings.MyGold;
+			value = settings.MyGold;
 		}
 		else if (myType == type.diamond)
 		{
-			num = settings.MyDiamond;
+			value = settings.MyDiamond;
 		}
 		else if (myType == type.life)
 		{
-			num = settings.MyLife;
+			value = settings.MyLife;
 		}
 		else if (myType == type.stars)
 		{
-			num = settings.MyStars;
+			value = settings.MyStars;
 		}
 		else if (myType == type.medalGold)
 		{
-			num = settings.MyMedalGold;
+			value = settings.MyMedalGold;
 		}
 		// string.Empty concatenation turns the number into text.
-		myText.text = num + string.Empty;
+		myText.text = value + string.Empty;
 		if (!string.IsNullOrEmpty(addString))
 		{
 			myText.text += addString;
 		}
 		// Once the target is reached, the number is replaced by the valid icon; the icon is never
 		// turned back off here.
-		if (isTarget && num >= target)
+		if (isTarget && value >= target)
 		{
 			validIcon.enabled = true;
 			myText.text = string.Empty;

@@ -12,8 +12,8 @@ public class ForceUppercaseScript : MonoBehaviour
 
 	private void Start()
 	{
-		Text component = GetComponent<Text>();
-		component.text = component.text.ToUpper();
+		Text myText = GetComponent<Text>();
+		myText.text = myText.text.ToUpper();
 	}
 
 	private void Update()

@@ -94,13 +94,13 @@ public class GooglePlayGamesScript : MonoBehaviour {
 		}
 	}
 
-	public void DefineTextChallenge(Text tmp,Text time){
-		challenge_name = tmp;
+	public void DefineTextChallenge(Text name,Text time){
+		challenge_name = name;
 		challenge_time = time;
 	}
 
-	public void DefineText(Text tmp,Text timer){
-		text_name = tmp;
+	public void DefineText(Text name,Text timer){
+		text_name = name;
 		text_time = timer;
 	}
 
@@ -138,7 +138,7 @@ public class GooglePlayGamesScript : MonoBehaviour {
 
 		// Clears before the async load so old rows never sit beside new ones; all three arrays
 		// must be at least as long as pos.
-		EraseDate (pos,allName,allScore);
+		EraseData (pos,allName,allScore);
 
 		GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(GetBackLevelID(level), LeaderboardStart.TopScores, 10, LeaderboardCollection.Public, time, (LeaderboardScoreData data) => {
 			
@@ -150,13 +150,13 @@ public class GooglePlayGamesScript : MonoBehaviour {
 				LoadUsersAndShow(data,pos,allName,allScore);
 
 			} else {
-				EraseDate (pos,allName,allScore);
+				EraseData (pos,allName,allScore);
 			}
 		});
 
 	}
 
-	void EraseDate(Text[] pos,Text[] allName,Text[] allScore){
+	void EraseData(Text[] pos,Text[] allName,Text[] allScore){
 		for (int i = 0; i < pos.Length; i++) {
 			pos[i].text = string.Empty;
 			allName[i].text = string.Empty;
@@ -205,7 +205,7 @@ public class GooglePlayGamesScript : MonoBehaviour {
 				posP[i].text = posString[i];
 
 				// Scores without a matching profile get a fixed fallback name.
-				name[i].text = user !=null ? TruncatString(user.userName).ToUpper() : "PhanNone";
+				name[i].text = user !=null ? TruncateString(user.userName).ToUpper() : "PhanNone";
 				// The formatted value is read as milliseconds in the current culture: "12340"
 				// shows as 12.34 plus the localized suffix.
 				time[i].text = ( float.Parse(sc.formattedValue)/1000f).ToString("n2")+LanguageScript.GetLowerString(36);
@@ -219,11 +219,11 @@ public class GooglePlayGamesScript : MonoBehaviour {
 	/// <summary>
 	/// Names over 12 characters are cut to 9, so 13 becomes 9; names of 10 to 12 stay whole.
 	/// </summary>
-	string TruncatString(string tmp){
-		if(tmp.Length > 12){
-			return tmp.Substring(0,9);
+	string TruncateString(string userName){
+		if(userName.Length > 12){
+			return userName.Substring(0,9);
 		} else {
-			return tmp;
+			return userName;
 		}
 	}
 
@@ -285,36 +285,36 @@ public class GooglePlayGamesScript : MonoBehaviour {
 	/// </summary>
 	public void UnlockAchievement(achievements achievement){
 
-		string achiementID = string.Empty;
+		string achievementID = string.Empty;
 
 		if(achievement == achievements.first_medal){
-			achiementID = "ACHIEVEMENT_ID_FIRST_MEDAL";
+			achievementID = "ACHIEVEMENT_ID_FIRST_MEDAL";
 		} else if(achievement == achievements.first_world){
-			achiementID = "ACHIEVEMENT_ID_FIRST_WORLD";
+			achievementID = "ACHIEVEMENT_ID_FIRST_WORLD";
 		} else if(achievement == achievements.gold_coin_retained){
-			achiementID = "ACHIEVEMENT_ID_GOLD_COIN_RETAINED";
+			achievementID = "ACHIEVEMENT_ID_GOLD_COIN_RETAINED";
 		} else if(achievement == achievements.medal_10){
-			achiementID = "ACHIEVEMENT_ID_MEDAL_10";
+			achievementID = "ACHIEVEMENT_ID_MEDAL_10";
 		} else if(achievement == achievements.medal_100){
-			achiementID = "ACHIEVEMENT_ID_MEDAL_100";
+			achievementID = "ACHIEVEMENT_ID_MEDAL_100";
 		} else if(achievement == achievements.second_world){
-			achiementID = "ACHIEVEMENT_ID_SECOND_WORLD";
+			achievementID = "ACHIEVEMENT_ID_SECOND_WORLD";
 		} else if(achievement == achievements.stars_100){
-			achiementID = "ACHIEVEMENT_ID_STARS_100";
+			achievementID = "ACHIEVEMENT_ID_STARS_100";
 		} else if(achievement == achievements.stars_3){
-			achiementID = "ACHIEVEMENT_ID_STARS_3";
+			achievementID = "ACHIEVEMENT_ID_STARS_3";
 		} else if(achievement == achievements.stars_50){
-			achiementID = "ACHIEVEMENT_ID_STARS_50";
+			achievementID = "ACHIEVEMENT_ID_STARS_50";
 		} else if(achievement == achievements.third_world){
-			achiementID = "ACHIEVEMENT_ID_THIRD_WORLD";
+			achievementID = "ACHIEVEMENT_ID_THIRD_WORLD";
 		}
 
 		// The key is set only on success, so a call made while signed out or a failed report is
 		// retried next time.
-		if(PlayerPrefs.GetInt(achiementID, 0) == 0 && Social.localUser.authenticated){
-			Social.ReportProgress(achiementID,100.0, (success) => {
+		if(PlayerPrefs.GetInt(achievementID, 0) == 0 && Social.localUser.authenticated){
+			Social.ReportProgress(achievementID,100.0, (success) => {
 				if(success){
-					PlayerPrefs.SetInt(achiementID,1);
+					PlayerPrefs.SetInt(achievementID,1);
 				}
 			});
 		}

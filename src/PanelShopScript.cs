@@ -31,10 +31,10 @@ public class PanelShopScript : MonoBehaviour
 
     void Start()
     {
-        TimeSpan s = promoStart - UnbiasedTime.Instance.Now();
+        TimeSpan timeLeft = promoStart - UnbiasedTime.Instance.Now();
         // Negative means the stored moment has passed. The first time, the promo starts and a new
         // end time is set about a day out.
-        if(s.TotalSeconds < 0 && PlayerPrefs.GetInt("promoShowed", 0) == 0)//it means the countdown is over, let's start the promo
+        if(timeLeft.TotalSeconds < 0 && PlayerPrefs.GetInt("promoShowed", 0) == 0)//it means the countdown is over, let's start the promo
         {
             ActivatePromo();
             PlayerPrefs.SetInt("promoShowed", 1);
@@ -42,7 +42,7 @@ public class PanelShopScript : MonoBehaviour
         }
 
         // The promo is already running and its end time is still ahead.
-        if (s.TotalSeconds > 0 && PlayerPrefs.GetInt("promoShowed", 0) == 1)
+        if (timeLeft.TotalSeconds > 0 && PlayerPrefs.GetInt("promoShowed", 0) == 1)
         {
             ActivatePromo();
         }
@@ -179,10 +179,10 @@ public class PanelShopScript : MonoBehaviour
     DateTime ReadTimestamp(string key, DateTime defaultValue)
     {
         // An absent key reads as "0" and yields the default. Non-numeric text throws from Convert.
-        Int64 temp = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
-        if (temp == 0)
+        Int64 binary = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
+        if (binary == 0)
             return defaultValue;
-        return DateTime.FromBinary(temp);
+        return DateTime.FromBinary(binary);
     }
 
     void WriteTimestamp(string key, DateTime time)

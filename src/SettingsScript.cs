@@ -110,14 +110,14 @@ public class SettingsScript : MonoBehaviour
             PlayerPrefs.SetInt("30fps", 0);
             Application.targetFrameRate = 30;
             textBattery.text = LanguageScript.get_string(85);
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("fps", "on")
                 };
             // Analytics events are skipped whenever the Chinese language flag is set; every
             // handler here follows this rule.
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
         else
@@ -127,12 +127,12 @@ public class SettingsScript : MonoBehaviour
             PlayerPrefs.SetInt("30fps", 1);
             Application.targetFrameRate = 60;
             textBattery.text = LanguageScript.get_string(86);
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("fps", "off")
                 };
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
     }
@@ -149,12 +149,12 @@ public class SettingsScript : MonoBehaviour
             PlayerPrefs.SetInt("notifSetting", 1);
             notificationsScript.AllNotif();
             notificationsScript.LifeNotifications();
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("notifications", "on")
                 };
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
         else
@@ -165,12 +165,12 @@ public class SettingsScript : MonoBehaviour
             toggleNotif.color = redColor;
             PlayerPrefs.SetInt("notifSetting", 0);
             notificationsScript.CancelALL();
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("notifications", "off")
                 };
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
     }
@@ -178,12 +178,12 @@ public class SettingsScript : MonoBehaviour
     public void Rate()
     {
         Application.OpenURL("market://details?id=com.zenvatragames.lilkraken");
-        Firebase.Analytics.Parameter[] tggleOption = {
+        Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("rate", "go")
                 };
         if (!LanguageScript.chinese)
         {
-            Firebase.Analytics.FirebaseAnalytics.LogEvent("Rate_option", tggleOption);
+            Firebase.Analytics.FirebaseAnalytics.LogEvent("Rate_option", toggleOption);
         }
     }
 
@@ -201,12 +201,12 @@ public class SettingsScript : MonoBehaviour
             PlayerPrefs.SetInt("mute", 0);
             AudioListener.pause = true;
             textSounds.text = LanguageScript.get_string(86);
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("sounds", "off")
                 };
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
         else
@@ -216,12 +216,12 @@ public class SettingsScript : MonoBehaviour
             PlayerPrefs.SetInt("mute", 1);
             AudioListener.pause = false;
             textSounds.text = LanguageScript.get_string(85);
-            Firebase.Analytics.Parameter[] tggleOption = {
+            Firebase.Analytics.Parameter[] toggleOption = {
                     new Firebase.Analytics.Parameter("sounds", "on")
                 };
             if (!LanguageScript.chinese)
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", tggleOption);
+                Firebase.Analytics.FirebaseAnalytics.LogEvent("ToggleOption", toggleOption);
             }
         }
     }

@@ -111,12 +111,12 @@ public class ShopCardsScript : MonoBehaviour
     {
         // Once the deadline passes, a new set is dealt, and that also restores both notification
         // badges.
-        var test = cardTime - UnbiasedTime.Instance.Now();
-        if (test.TotalSeconds > 0)
+        var timeLeft = cardTime - UnbiasedTime.Instance.Now();
+        if (timeLeft.TotalSeconds > 0)
         {
-            timeShop.text = test.Hours + LanguageScript.GetLowerString(34) + " " + test.Minutes + LanguageScript.GetLowerString(35);
-            timePromo.text = test.Hours + LanguageScript.GetLowerString(34) + " " + test.Minutes +
-                LanguageScript.GetLowerString(35) + " " + test.Seconds + LanguageScript.GetLowerString(36);
+            timeShop.text = timeLeft.Hours + LanguageScript.GetLowerString(34) + " " + timeLeft.Minutes + LanguageScript.GetLowerString(35);
+            timePromo.text = timeLeft.Hours + LanguageScript.GetLowerString(34) + " " + timeLeft.Minutes +
+                LanguageScript.GetLowerString(35) + " " + timeLeft.Seconds + LanguageScript.GetLowerString(36);
             SameCard();
         }
         else NewCard();
@@ -124,12 +124,12 @@ public class ShopCardsScript : MonoBehaviour
 
     public void RefreshPromo()
     {
-        var test = cardTime - UnbiasedTime.Instance.Now();
-        if (test.TotalSeconds > 0)
+        var timeLeft = cardTime - UnbiasedTime.Instance.Now();
+        if (timeLeft.TotalSeconds > 0)
         {
-            timePromo.text = test.Hours + LanguageScript.GetLowerString(34) + " "
-                + test.Minutes + LanguageScript.GetLowerString(35) + " "
-                + test.Seconds + LanguageScript.GetLowerString(36);
+            timePromo.text = timeLeft.Hours + LanguageScript.GetLowerString(34) + " "
+                + timeLeft.Minutes + LanguageScript.GetLowerString(35) + " "
+                + timeLeft.Seconds + LanguageScript.GetLowerString(36);
         }
     }
 
@@ -233,8 +233,8 @@ public class ShopCardsScript : MonoBehaviour
     private DateTime ReadTimestamp(string key, DateTime defaultValue)
     {
         // A missing key reads as "0", which makes ReadTimestamp return defaultValue.
-        var str = Convert.ToInt64(PlayerPrefs.GetString(key, "0")); // default is "0"
-        return str == 0 ? defaultValue : DateTime.FromBinary(str);
+        var binary = Convert.ToInt64(PlayerPrefs.GetString(key, "0")); // default is "0"
+        return binary == 0 ? defaultValue : DateTime.FromBinary(binary);
     }
 
     private void WriteTimestamp(string key, DateTime time)
@@ -247,21 +247,21 @@ public class ShopCardsScript : MonoBehaviour
     /// </summary>
     private OneCardScript.card StringToCard(string str)
     {
-        OneCardScript.card test = OneCardScript.card.fly;
+        OneCardScript.card result = OneCardScript.card.fly;
         if (str == "fly")
-            test = OneCardScript.card.fly;
+            result = OneCardScript.card.fly;
         else if (str == "tnt")
-            test = OneCardScript.card.tnt;
+            result = OneCardScript.card.tnt;
         else if (str == "nitro")
-            test = OneCardScript.card.nitro;
+            result = OneCardScript.card.nitro;
         else if (str == "life")
-            test = OneCardScript.card.life;
+            result = OneCardScript.card.life;
         else if (str == "shield")
-            test = OneCardScript.card.shield;
+            result = OneCardScript.card.shield;
         else if (str == "sleep")
-            test = OneCardScript.card.sleep;
+            result = OneCardScript.card.sleep;
         else if (str == "speed")
-            test = OneCardScript.card.speed;
-        return test;
+            result = OneCardScript.card.speed;
+        return result;
     }
 }
