@@ -51,7 +51,7 @@ public class BonusSettingsScript : MonoBehaviour
 
         // Entry 0 is the base value and later entries are small increments, so totals are
         // cumulative sums.
-        useTnt = new float[8];
+        useTnt = new float[maxLevel];
         useTnt [0] = 3;
         useTnt [1] = 0.2f;
         useTnt [2] = 0.2f;
@@ -62,7 +62,7 @@ public class BonusSettingsScript : MonoBehaviour
         useTnt [7] = 0.5f;
 
 
-        speedNitro = new int[8];
+        speedNitro = new int[maxLevel];
         speedNitro[0] = 22;
         speedNitro[1] = 1;
         speedNitro[2] = 1;
@@ -72,7 +72,7 @@ public class BonusSettingsScript : MonoBehaviour
         speedNitro[6] = 1;
         speedNitro[7] = 1;
 
-        durationNitro = new float[8];
+        durationNitro = new float[maxLevel];
         durationNitro[0] = 1.3f;
         durationNitro[1] = 0.1f;
         durationNitro[2] = 0.1f;
@@ -83,7 +83,7 @@ public class BonusSettingsScript : MonoBehaviour
         durationNitro[7] = 0.1f;
 
 
-        speedSeagull = new int[8];
+        speedSeagull = new int[maxLevel];
         speedSeagull[0] = 24;
         speedSeagull[1] = 1;
         speedSeagull[2] = 1;
@@ -93,7 +93,7 @@ public class BonusSettingsScript : MonoBehaviour
         speedSeagull[6] = 1;
         speedSeagull[7] = 1;
 
-        durationSeagull = new float[8];
+        durationSeagull = new float[maxLevel];
         durationSeagull[0] = 2.3f;
         durationSeagull[1] = 0.1f;
         durationSeagull[2] = 0.1f;
@@ -106,7 +106,7 @@ public class BonusSettingsScript : MonoBehaviour
 
         // Price to buy the next level, indexed by current level minus 1; level 1 costs 5, level 8
         // costs 1350.
-        price = new int[8];
+        price = new int[maxLevel];
         price[0] = 5;
         price[1] = 10;
         price[2] = 100;

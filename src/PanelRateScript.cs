@@ -62,7 +62,6 @@ public class PanelRateScript : MonoBehaviour {
         };
         if(!LanguageScript.chinese) Firebase.Analytics.FirebaseAnalytics.LogEvent("Rate_never", LaunchParameters);
         mainGO.SetActive(false);
-        mainGO.SetActive(false);
     }
 
     public void CloseAppli()
